@@ -78,7 +78,7 @@ public class BonusByTimerButton : MonoBehaviour
 		World.player.reset_next_bonus_time();
 
 		World.player.update_monets(World.player.get_bonus_coins());
-		WindowManager.show_window(EGameWindow.wnd_bonus_by_timer, null, null);
+		WindowManager.show_window(EGameWindow.wnd_bonus_by_timer, new object[] { World.player.get_bonus_coins(), Localization.Get("lbl_bonus_title"), Localization.Get("lbl_bonus_text") }, null);
 		SoundManager.PlayFX("sfx_alchemy_game_over");
 
 		SetBtnEnable(false);

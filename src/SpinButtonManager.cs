@@ -15,6 +15,7 @@ public class SpinButtonManager : MonoBehaviour {
         UISpinButton.OnAutoSpinModeEvent += OnAutoSpinModeChanged;
         UISlotController.OnSpinEvent += OnSpinEvent;
         UISlotController.OnStopEvent += OnStopEvent;
+        Player.onFreeSpinCountChanged += OnFreeSpin;
     }
 
     void OnAutoSpinModeChanged(bool _autoSpin)
@@ -112,5 +113,6 @@ public class SpinButtonManager : MonoBehaviour {
         UISpinButton.OnAutoSpinModeEvent -= OnAutoSpinModeChanged;
         UISlotController.OnSpinEvent -= OnSpinEvent;
         UISlotController.OnStopEvent -= OnStopEvent;
+        Player.onFreeSpinCountChanged -= OnFreeSpin;
     }
 }

@@ -21,6 +21,7 @@ public class UISpinButtonLocker : MonoBehaviour
 		UISlotController.OnStopEvent += Unlock;
 		UISlotController.OnSpinCancelEvent += Unlock;
 		UISpinButton.OnAutoSpinModeEvent += OnAutoSpin;
+		Player.onFreeSpinCountChanged += OnFreeSpin;
 		
 		if (_collider == null)
 		{
@@ -121,5 +122,6 @@ public class UISpinButtonLocker : MonoBehaviour
 		UISlotController.OnStopEvent -= Unlock;
 		UISlotController.OnSpinCancelEvent -= Unlock;
 		UISpinButton.OnAutoSpinModeEvent -= OnAutoSpin;
+		Player.onFreeSpinCountChanged -= OnFreeSpin;
 	}
 }

@@ -49,6 +49,7 @@ public class Window_ExtraShop : WindowBase {
 	void Start () {
 		Player.onExtraMarksCountChanged += UpdateLabels;
 		UpdateLabels(EExtraMarkType.mark, 0);
+		OnUpdatePrices(this, System.EventArgs.Empty);
 	}
 	
 	void UpdateLabels(EExtraMarkType markType, int count) {

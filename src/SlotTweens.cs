@@ -1,0 +1,97 @@
+using UnityEngine;
+
+public static class SlotTweenManager
+{
+	public static AnimationCurve get_curve(ETweenType type)
+	{
+		switch (type)
+		{
+		case ETweenType.elemet_win:
+			return new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.4f, 1.25f), new Keyframe(0.8f, 1));
+		case ETweenType.window_show:
+			return new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.3f, 1));
+		default:
+			return new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0));
+		}
+	}
+
+	public static float get_length(AnimationCurve curve)
+	{
+		return curve.keys[curve.keys.Length - 1].time;
+	}
+}
+
+// Scales an object along a SlotTweenManager curve, then sends functionName to eventReciever.
+public class SlotTweenScale : MonoBehaviour
+{
+	public GameObject eventReciever;
+	public string functionName;
+
+	AnimationCurve curve;
+	Vector3 scale;
+	float time;
+
+	public static SlotTweenScale Begin(GameObject go, ETweenType type, Vector3 scale)
+	{
+		SlotTweenScale tween = go.GetComponent<SlotTweenScale>();
+		if (tween == null) tween = go.AddComponent<SlotTweenScale>();
+		tween.curve = SlotTweenManager.get_curve(type);
+		tween.scale = scale;
+		tween.time = 0;
+		tween.enabled = true;
+		go.transform.localScale = scale * tween.curve.Evaluate(0);
+		return tween;
+	}
+
+	void Update()
+	{
+		time += Time.deltaTime;
+		transform.localScale = scale * curve.Evaluate(time);
+		if (time < SlotTweenManager.get_length(curve))
+			return;
+		enabled = false;
+		if (eventReciever != null && !string.IsNullOrEmpty(functionName))
+			eventReciever.SendMessage(functionName);
+	}
+}
+
+// Counts a label from one value to another; callWhenFinished is sent upwards from its object.
+public class TweenValue : MonoBehaviour
+{
+	public string callWhenFinished;
+
+	UILabel label;
+	float duration, from, to, time;
+	string format;
+
+	public static TweenValue BeginUILabel(GameObject go, Transform labelTransform, float duration, float from, float to, string format)
+	{
+		TweenValue tween = go.GetComponent<TweenValue>();
+		if (tween == null) tween = go.AddComponent<TweenValue>();
+		tween.label = labelTransform.GetComponent<UILabel>();
+		tween.duration = duration;
+		tween.from = from;
+		tween.to = to;
+		tween.format = format;
+		tween.time = 0;
+		tween.enabled = true;
+		tween.Apply();
+		return tween;
+	}
+
+	void Update()
+	{
+		time += Time.deltaTime;
+		Apply();
+		if (time < duration)
+			return;
+		enabled = false;
+		if (!string.IsNullOrEmpty(callWhenFinished))
+			gameObject.SendMessageUpwards(callWhenFinished);
+	}
+
+	void Apply()
+	{
+		label.text = string.Format(format, Mathf.Lerp(from, to, duration > 0 ? time / duration : 1));
+	}
+}
