@@ -80,6 +80,8 @@ public static class Host
 		case "drag":
 			GameObject panel = Target(words[1]);
 			if (panel == null) return;
+			// like NGUI, a drag reaches the scroll view only through an active UIDragScrollView on it
+			if (panel.GetComponentsInChildren<UIDragScrollView>(false).Length == 0) { Console.WriteLine(words[1] + " takes no drag now"); return; }
 			panel.GetComponent<UIScrollView>().Drag(float.Parse(words[2], CultureInfo.InvariantCulture));
 			PlayerLoop.Step();
 			break;

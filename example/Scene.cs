@@ -127,7 +127,7 @@ public static class Scene
 		for (int i = 1; i <= 3; i++)
 		{
 			UIPanel page = Add<UIPanel>(help.tablesParent.gameObject, "page" + i);
-			page.depth = 10 - i;
+			page.depth = i == 1 ? 10 : 4 + i; // page 1 on top; NextPage raises each later page by 5 over the one before
 			Label(page.gameObject, "label", "help page " + i);
 		}
 		help.NextPageButton = Button(body, "NextPageButton");

@@ -59,6 +59,7 @@ public class UISlotController : MonoBehaviour
 		bool free = player.get_free_spins_count() > 0;
 		if (!free && player.get_monets() < spinBet * spinLines)
 		{
+			SetAutoSpinMode(false);
 			if (OnSpinCancelEvent != null) OnSpinCancelEvent();
 			WindowManager.show_window(EGameWindow.wnd_add_found, null, OnWindowClosed);
 			return;

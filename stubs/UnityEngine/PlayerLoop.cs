@@ -94,7 +94,8 @@ public static class PlayerLoop
         while (pending.Count > 0) { Object o = pending[0]; pending.RemoveAt(0); Kill(o); }
     }
 
-    static bool Live(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabled && m.gameObject.activeInHierarchy;
+    // a behaviour that Destroy marked gets no more frames before it goes
+    static bool Live(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabled && m.gameObject.activeInHierarchy && !pending.Contains(m);
 
     public static void Reset()
     {
