@@ -56,42 +56,32 @@ public class SlotTweenScale : MonoBehaviour
 }
 
 // Counts a label from one value to another; callWhenFinished is sent upwards from its object.
-public class TweenValue : MonoBehaviour
+public class TweenValue : UITweener
 {
-	public string callWhenFinished;
-
 	UILabel label;
-	float duration, from, to, time;
+	float from, to;
 	string format;
 
 	public static TweenValue BeginUILabel(GameObject go, Transform labelTransform, float duration, float from, float to, string format)
 	{
-		TweenValue tween = go.GetComponent<TweenValue>();
-		if (tween == null) tween = go.AddComponent<TweenValue>();
+		TweenValue tween = Begin<TweenValue>(go, duration);
 		tween.label = labelTransform.GetComponent<UILabel>();
-		tween.duration = duration;
 		tween.from = from;
 		tween.to = to;
 		tween.format = format;
-		tween.time = 0;
-		tween.enabled = true;
-		tween.Apply();
+		tween.OnUpdate(0);
+		tween.Play();
 		return tween;
 	}
 
-	void Update()
+	protected override void OnUpdate(float factor)
 	{
-		time += Time.deltaTime;
-		Apply();
-		if (time < duration)
-			return;
-		enabled = false;
-		if (!string.IsNullOrEmpty(callWhenFinished))
-			gameObject.SendMessageUpwards(callWhenFinished);
+		label.text = string.Format(format, Mathf.Lerp(from, to, factor));
 	}
 
-	void Apply()
+	protected override void OnFinished()
 	{
-		label.text = string.Format(format, Mathf.Lerp(from, to, duration > 0 ? time / duration : 1));
+		if (!string.IsNullOrEmpty(callWhenFinished))
+			gameObject.SendMessageUpwards(callWhenFinished);
 	}
 }
