@@ -35,7 +35,7 @@ public class LinesCountManager : MonoBehaviour
 	{
 		int lines = World.player.get_last_bet_lines();
 		lines++;
-		if (lines > GameData.max_lines(1))
+		if (lines > GameData.max_lines(World.player.get_level()))
 		{
 			lines = 1;
 		}

@@ -54,7 +54,6 @@ public class SpinResult {
 				startIndex = 1;
 				maxIndex = result_table [i].Length - 1;
 			}
-			startIndex = 0;
 			for (int j = startIndex; j < maxIndex; j++) {
 				EExtraMarkType mType = result_table[i][j].markType;
 				if(mType == markType) {

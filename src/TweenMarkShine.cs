@@ -10,7 +10,7 @@ public class TweenMarkShine : IgnoreTimeScale {
 	private AnimationCurve curve;
 	
 	private bool isTweenPos=false;
-	private static EventDelegate.Callback onFinish;
+	private EventDelegate.Callback onFinish;
 	
 	
 	private static Dictionary<string , Texture2D> masks = new Dictionary<string, Texture2D>();
@@ -59,7 +59,7 @@ public class TweenMarkShine : IgnoreTimeScale {
 		if(sprite.spriteName == "mark_empty")
 			return null;
 		TweenMarkShine comp = go.AddComponent<TweenMarkShine>();
-		onFinish = del;
+		comp.onFinish = del;
 		comp.curve = SlotTweenManager.get_curve(ETweenType.elemet_win);
 		comp.m_scale = scale;
 		
@@ -102,8 +102,9 @@ public class TweenMarkShine : IgnoreTimeScale {
 				catch(UnityException ue)
 				{
 					Debug.LogError("An exception was thrown: " + ue.Message);
+					Destroy(panelGO);
 					Destroy(comp);
-					return comp;
+					return null;
 				}
 				
 				mask.SetPixels(sd.width, sd.height, sd.width, sd.height, pixels);

@@ -130,9 +130,10 @@ public class UISlotController : MonoBehaviour
 		List<UIBarabanSprite> bonusMarks = result.GetMarksByType(EExtraMarkType.bonus, this);
 		if (bonusMarks.Count >= slotModel.bonusCountToWin)
 		{
-			shineFinished = false;
+			shineFinished = true;
 			foreach (UIBarabanSprite mark in bonusMarks)
-				TweenMarkShine.Begin(mark.gameObject, Vector3.one, () => shineFinished = true);
+				if (TweenMarkShine.Begin(mark.gameObject, Vector3.one, () => shineFinished = true) != null)
+					shineFinished = false;
 			while (!shineFinished)
 				yield return null;
 			foreach (UIBarabanSprite mark in bonusMarks)

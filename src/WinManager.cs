@@ -45,5 +45,6 @@ public class WinManager : MonoBehaviour {
     void OnDestroy()
     {
         UISlotController.OnWinEvent -= OnWinEvent;
+        Player.onFreeSpinCountChanged -= onFreeSpinCountChanged;
     }
 }

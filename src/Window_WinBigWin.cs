@@ -180,7 +180,7 @@ public  class Window_WinBigWin : WindowBase
 		TweenAlpha.Begin(transform.GetChild(1).gameObject, 0.5f, 0);
 		TweenAlpha.Begin(transform.GetChild(2).gameObject, 0.5f, 0);
 
-		mat.SetColor("_Color", Color.white);
+		matTrans.SetColor("_Color", Color.white);
 		
 		foreach (GameObject win in winObjs)
 		{

@@ -139,6 +139,14 @@ public class SlotScreenTests
 		Run("wait 1");
 		Assert.All(Marks(), m => Assert.Equal(m.markInfo.subMarkInfo != null ? 1 : 0, m.transform.childCount));
 		Assert.Equal(new object[] { false, 5, 10, 1, 2 }, (object[])Params("wnd_mystery_bonus"));
+		int[] finished = new int[3];
+		for (int reel = 0; reel < 3; reel++)
+		{
+			int index = reel;
+			TweenMarkShine.Begin(Mark(reel, 0).gameObject, Vector3.one, () => finished[index]++);
+		}
+		Run("wait 1");
+		Assert.Equal(new[] { 1, 1, 1 }, finished);
 	}
 
 	[Fact]
@@ -164,5 +172,7 @@ public class SlotScreenTests
 		Assert.Contains("bet/labelBetTotal \"50\"", screen);
 		Assert.Contains("lines/labelLinesCount \"5\"", screen);
 		Assert.Contains("wnd_level_up/", screen);
+		Run("wait 6", "click lines on_button_lines", "click lines on_button_lines", "click lines on_button_lines");
+		Assert.Contains("lines/labelLinesCount \"4\"", Run("click lines on_button_lines", "screen"));
 	}
 }
