@@ -151,7 +151,7 @@ public class SlotModel {
         List<MarkInfo> list = new List<MarkInfo>();
 
         for (int i = 0; i < idRange.Length; i++) {         
-			MarkInfo mark = (MarkInfo)marks_info[(int)idRange[i].Key].Clone();
+			MarkInfo mark = (MarkInfo)marks_info[idRange[i].Key].Clone();
             if (mark.in3places
                 && ((i == 0 && idRange[i+1].Key == 0)
                 || (i == 0 && idRange[i+1].Key == idRange[i].Key && idRange[i+2].Key == idRange[i].Key)
@@ -162,7 +162,7 @@ public class SlotModel {
                 mark.spriteName = "mark_empty";
             }
             if (idRange[i].Value > 0)
-                mark.subMarkInfo = marks_info[(int)idRange[i].Value];
+                mark.subMarkInfo = marks_info[idRange[i].Value];
             list.Add(mark);
         }
         return list;  

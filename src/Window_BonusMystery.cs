@@ -59,8 +59,7 @@ public class Window_BonusMystery : WindowBase {
             yield return new WaitForSeconds(curve.Evaluate(AnimatedTime));
             AnimatedTime += curve.Evaluate(AnimatedTime);
         }
-        EBonus bonusShow_final = bonus;
-        switch (bonusShow_final) {
+        switch (bonus) {
         case EBonus.wheel:
             wheel.color = Color.white;
             freeSpins.color = Color.gray;

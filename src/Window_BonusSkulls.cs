@@ -200,13 +200,11 @@ public class Window_BonusSkulls : WindowBase {
     private void toGray(Transform trans) {
         float H, S, V;
         UIWidget widget = trans.GetComponent<UIWidget>();
-        Color color = widget.color;
-        Color.RGBToHSV(color, out H, out S, out V);
+        Color.RGBToHSV(widget.color, out H, out S, out V);
         widget.color = Color.HSVToRGB(H, S, 0.5f);
         UILabel label = trans.GetComponent<UILabel>();
         if(label && label.effectColor != Color.black) {
-            Color outlineColor = label.effectColor;
-            Color.RGBToHSV(outlineColor, out H, out S, out V);
+            Color.RGBToHSV(label.effectColor, out H, out S, out V);
             label.effectColor = Color.HSVToRGB(H, S, 0.5f);
         }
         foreach(Transform child in trans) {
@@ -217,13 +215,11 @@ public class Window_BonusSkulls : WindowBase {
     private void toWhite(Transform trans) {
         float H, S, V;
         UIWidget widget = trans.GetComponent<UIWidget>();
-        Color color = widget.color;
-        Color.RGBToHSV(color, out H, out S, out V);
+        Color.RGBToHSV(widget.color, out H, out S, out V);
         widget.color = Color.HSVToRGB(H, S, 1.0f);
         UILabel label = trans.GetComponent<UILabel>();
         if(label && label.effectColor != Color.black) {            
-            Color outlineColor = label.effectColor;
-            Color.RGBToHSV(outlineColor, out H, out S, out V);
+            Color.RGBToHSV(label.effectColor, out H, out S, out V);
             label.effectColor = Color.HSVToRGB(H, S, 1.0f);
         }
         foreach(Transform child in trans) {

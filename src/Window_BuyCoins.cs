@@ -46,8 +46,7 @@ public class Window_BuyCoins : WindowBase
 	void OnShowWheelBonusFinished() {
 		BuyWindowLine[] buyLines = gridCosts.gameObject.GetComponentsInChildren<BuyWindowLine> (true);
 		for(int i=0; i<buyLines.Length; i++) {
-			BuyWindowLine tmp = buyLines[i].GetComponent<BuyWindowLine>();
-			tmp.AnimateBonus();
+			buyLines[i].AnimateBonus();
 		}
 	}
     private void InitCosts(string sku)
@@ -64,7 +63,7 @@ public class Window_BuyCoins : WindowBase
         int counter = 0;
         foreach (KeyValuePair<string, Price> pair in res)
         {
-            GameObject newitem = (GameObject)Instantiate(blankLine.gameObject);
+            GameObject newitem = Instantiate(blankLine.gameObject);
             newitem.SetActive(true);
             newitem.transform.parent = gridCosts.transform;
             newitem.transform.localScale = Vector3.one;
@@ -91,7 +90,7 @@ public class Window_BuyCoins : WindowBase
         int counter = 0;
         foreach (KeyValuePair<string, Price> pair in res)
         {
-            GameObject newitem = (GameObject)Instantiate(blankLine.gameObject);
+            GameObject newitem = Instantiate(blankLine.gameObject);
             newitem.SetActive(true);
             newitem.transform.parent = gridCosts.transform;
             newitem.transform.localScale = Vector3.one;

@@ -34,9 +34,7 @@ public class Window_LevelUp : WindowBase
 	{
 		base.OnWindowShow();
 		int level = World.player.get_level();
-		float lup_bonus = GameData.levelup_bonus(level);	
-	
-		World.player.update_monets(lup_bonus);
+		World.player.update_monets(GameData.levelup_bonus(level));
 		StartCoroutine(hideD());
 	}
 	

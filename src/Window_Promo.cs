@@ -103,9 +103,8 @@ public  class Window_Promo : WindowBase
 		// onDeviceList is filled before any item's Init runs.
 		PromoItem.onDeviceList = new AndroidConfig().ListAppsOnDeviceFromList();
 	
-		var Icons = Directory.GetFiles(PromoController.FullPath).Where(x => x.EndsWith(PromoController.Extension));
-		string[] bIcons = Icons as string[] ?? Icons.ToArray();
-		iconsAmount = bIcons.ToArray().Length;
+		string[] icons = Directory.GetFiles(PromoController.FullPath).Where(x => x.EndsWith(PromoController.Extension)).ToArray();
+		iconsAmount = icons.Length;
 	
 		if(iconsAmount > iconsPerPage)
 		{	
@@ -115,7 +114,7 @@ public  class Window_Promo : WindowBase
 			ButtonRight.isEnabled = true;
 			
 			// Ceiling division: 13 icons at 6 per page give 2 + 1 = 3 pages.
-			pageLength = bIcons.ToArray().Length / iconsPerPage + (bIcons.ToArray().Length % iconsPerPage == 0 ? 0 : 1);
+			pageLength = icons.Length / iconsPerPage + (icons.Length % iconsPerPage == 0 ? 0 : 1);
 
 		for(int i = 0; i < pageLength; i++)
 		{
@@ -123,7 +122,7 @@ public  class Window_Promo : WindowBase
 			{
 				for(int k = 0; k < 3; k++)
 				{
-					GameObject go = Instantiate(blankItem.gameObject) as GameObject;
+					GameObject go = Instantiate(blankItem.gameObject);
 					go.transform.parent = grid.transform;
 					go.transform.localScale = Vector3.one;
 	
@@ -134,7 +133,7 @@ public  class Window_Promo : WindowBase
 						// iconsPerPage holds, e.g. i=1, j=1, k=2 gives 2 + 3 + 6 = 11. Past the
 						// last icon the index throws and the slot is skipped, leaving that clone
 						// inactive.
-						icon = bIcons[k + 3 * j + 6 * i];
+						icon = icons[k + 3 * j + 6 * i];
 					}
 					catch
 					{
@@ -156,9 +155,9 @@ public  class Window_Promo : WindowBase
 			// Everything fits on one page, so dragging is turned off here and on each item below.
 			Destroy(scrollWidget);
 			
-			foreach(string icon in bIcons)
+			foreach(string icon in icons)
 			{
-				GameObject go = Instantiate(blankItem.gameObject) as GameObject;
+				GameObject go = Instantiate(blankItem.gameObject);
 				TransformTools.SetActive(go, true);
 				go.transform.parent = grid.transform;
 				go.transform.localScale = Vector3.one;
@@ -221,8 +220,7 @@ public  class Window_Promo : WindowBase
 		if(pageLength <= 1 || DraggablePanel.GetComponent<UIScrollView>().verticalScrollBar == null) return;
 		// Maps the 0..1 scrollbar to a page index. Math.Round rounds halves to even: with 4 pages,
 		// 0.5 × 3 = 1.5 gives page 2.
-		double value = Math.Round(DraggablePanel.GetComponent<UIScrollView>().verticalScrollBar.value * (pageLength - 1));
-		currentPage = (int)value;
+		currentPage = (int)Math.Round(DraggablePanel.GetComponent<UIScrollView>().verticalScrollBar.value * (pageLength - 1));
 		
 		if(currentPage == 0)
 		{
@@ -292,7 +290,7 @@ public  class Window_Promo : WindowBase
 		// Page n rests at x = offsetX - 540n, e.g. page 2 at -1485.
 		Vector3 pos1 = new Vector3(offsetX - 540 * currentPage, offsetY, 0);
 		
-		SpringPanel sp = SpringPanel.Begin(DraggablePanel, pos1, 13);
+		SpringPanel.Begin(DraggablePanel, pos1, 13);
 		
 		if(currentPage == 0)
 		{
