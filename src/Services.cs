@@ -45,7 +45,7 @@ public class ScreenManager
 		Application.LoadLevel(screen.ToString());
 	}
 
-	public float GetBackGroungVolume()
+	public float GetBackgroundVolume()
 	{
 		return backgroundVolume;
 	}

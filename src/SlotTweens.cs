@@ -21,10 +21,10 @@ public static class SlotTweenManager
 	}
 }
 
-// Scales an object along a SlotTweenManager curve, then sends functionName to eventReciever.
+// Scales an object along a SlotTweenManager curve, then sends functionName to eventReceiver.
 public class SlotTweenScale : MonoBehaviour
 {
-	public GameObject eventReciever;
+	public GameObject eventReceiver;
 	public string functionName;
 
 	AnimationCurve curve;
@@ -50,8 +50,8 @@ public class SlotTweenScale : MonoBehaviour
 		if (time < SlotTweenManager.get_length(curve))
 			return;
 		enabled = false;
-		if (eventReciever != null && !string.IsNullOrEmpty(functionName))
-			eventReciever.SendMessage(functionName);
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName);
 	}
 }
 

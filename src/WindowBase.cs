@@ -68,7 +68,7 @@ public class WindowBase : MonoBehaviour
         if (window != null)
         {
             SlotTweenScale job = SlotTweenScale.Begin(window.gameObject, ETweenType.window_show, Vector3.one);
-            job.eventReciever = this.gameObject;
+            job.eventReceiver = this.gameObject;
             job.functionName = "OnWindowShow";
         }
         else OnWindowShow();
@@ -102,7 +102,7 @@ public class WindowBase : MonoBehaviour
         if (window != null)
         {
             SlotTweenScale job = SlotTweenScale.Begin(window.gameObject, ETweenType.window_hide, Vector3.one);
-            job.eventReciever = this.gameObject;
+            job.eventReceiver = this.gameObject;
             job.functionName = "OnEndHide";
         }
         else OnEndHide();

@@ -17,8 +17,8 @@ public class Window_BonusSkulls : WindowBase {
     public Transform[] bonusWidgets;
 
     EBonus bonus;
-    int totalBetMultipale;
-    Window_BonusSkulls.EBonus[] roundsRaions = new Window_BonusSkulls.EBonus[]{
+    int totalBetMultiple;
+    Window_BonusSkulls.EBonus[] roundsRations = new Window_BonusSkulls.EBonus[]{
         Window_BonusSkulls.EBonus.COLLECT,
         Window_BonusSkulls.EBonus.COLLECT,
         Window_BonusSkulls.EBonus.COLLECT,
@@ -53,7 +53,7 @@ public class Window_BonusSkulls : WindowBase {
         Window_BonusSkulls.EBonus.X7        
     };
 
-    Window_BonusSkulls.EBonus[] collectRaions = new Window_BonusSkulls.EBonus[]{
+    Window_BonusSkulls.EBonus[] collectRations = new Window_BonusSkulls.EBonus[]{
         Window_BonusSkulls.EBonus.X1,
         Window_BonusSkulls.EBonus.X1,
         Window_BonusSkulls.EBonus.X1,
@@ -104,7 +104,7 @@ public class Window_BonusSkulls : WindowBase {
             bonusWidgets[0].gameObject.SetActive(true);
             toGray(bonusWidgets[(int)bonus]);
         }
-        bonus = roundsRaions[UnityEngine.Random.Range(0, roundsRaions.Length)];
+        bonus = roundsRations[UnityEngine.Random.Range(0, roundsRations.Length)];
 
 
         bool stop = false;
@@ -135,25 +135,25 @@ public class Window_BonusSkulls : WindowBase {
         case EBonus.COLLECT:
             break;
         case EBonus.X1:
-            totalBetMultipale += 1;
+            totalBetMultiple += 1;
             break;
         case EBonus.X2:
-            totalBetMultipale += 2;
+            totalBetMultiple += 2;
             break;
         case EBonus.X3:
-            totalBetMultipale += 3;
+            totalBetMultiple += 3;
             break;
         case EBonus.X4:
-            totalBetMultipale += 4;
+            totalBetMultiple += 4;
             break;
         case EBonus.X5:
-            totalBetMultipale += 5;                        
+            totalBetMultiple += 5;                        
             break;
         case EBonus.X6:
-            totalBetMultipale += 6;                        
+            totalBetMultiple += 6;                        
             break;
         case EBonus.X7:
-            totalBetMultipale += 7;                        
+            totalBetMultiple += 7;                        
             break;
         default:
             yield break;
@@ -162,7 +162,7 @@ public class Window_BonusSkulls : WindowBase {
         if (bonusShow != EBonus.COLLECT) {
             prizeLabels[0].gameObject.SetActive(true);
             foreach(UILabel l in prizeLabels) {
-                l.text = totalBetMultipale.ToString();     
+                l.text = totalBetMultiple.ToString();     
             }            
             yield return new WaitForSeconds(1f);
 
@@ -174,10 +174,10 @@ public class Window_BonusSkulls : WindowBase {
         }
 
         if (bonusShow == EBonus.COLLECT) {
-            totalBetMultipale += (int)collectRaions[UnityEngine.Random.Range(0, collectRaions.Length)];
+            totalBetMultiple += (int)collectRations[UnityEngine.Random.Range(0, collectRations.Length)];
             prizeLabels[0].gameObject.SetActive(true);
             foreach(UILabel l in prizeLabels) {
-                l.text = totalBetMultipale.ToString();     
+                l.text = totalBetMultiple.ToString();     
             }
         }
         SoundManager.PlayFX("mystery_win");
@@ -191,7 +191,7 @@ public class Window_BonusSkulls : WindowBase {
 
             yield return new WaitForSeconds(0.2f);
         }
-        float winAmount = (World.player.get_last_bet() * World.player.get_last_bet_lines() * totalBetMultipale);
+        float winAmount = (World.player.get_last_bet() * World.player.get_last_bet_lines() * totalBetMultiple);
         World.player.update_monets(winAmount);            
         winLabel.text = ((int.Parse(winLabel.text) + winAmount).ToString());
         hide();

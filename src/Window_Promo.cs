@@ -242,25 +242,25 @@ public  class Window_Promo : WindowBase
 	public void DragFinishListener()
 	{
 		// Fractional page the panel rests on, e.g. x = -405 - 540 × 1.3 = -1107 gives 1.3.
-		float tmp =  (offsetX - DraggablePanel.transform.localPosition.x)/540;
+		float page =  (offsetX - DraggablePanel.transform.localPosition.x)/540;
 		
 		// Between 15% and 85% of a page, a 0.35 bias pulls toward the drag direction, measured
 		// from currentPage. From page 1, 1.3 becomes 1.65 and rounds to 2. C# % keeps the sign, so
-		// a negative tmp gets no bias.
-		if((tmp) % 1 > 0.15f && (tmp) % 1 < 0.85f)
+		// a negative page gets no bias.
+		if((page) % 1 > 0.15f && (page) % 1 < 0.85f)
 		{
 			if(offsetX - 540 * currentPage < DraggablePanel.transform.localPosition.x)
 			{
-				tmp -= 0.35f;
+				page -= 0.35f;
 			}
 				
 			if(offsetX - 540 * currentPage >= DraggablePanel.transform.localPosition.x)
 			{
-				tmp += 0.35f;
+				page += 0.35f;
 			}
 		}
 		
-		currentPage = Mathf.RoundToInt(tmp);
+		currentPage = Mathf.RoundToInt(page);
 		
 		if(currentPage < 0)
 		{

@@ -11,7 +11,7 @@ public  class Window_WinBigWin : WindowBase
 	
 	private float				winAmount;
 	private float				totalBetMul;
-	private float				limitBattom;
+	private float				limitBottom;
 	private float				limitTop;
 
 	public Texture2D[]			textures;
@@ -81,7 +81,7 @@ public  class Window_WinBigWin : WindowBase
 		float[] args		= (float[]) init_params;
 		winAmount			= args[0];
 		totalBetMul			= args[1];
-		limitBattom			= args[2];
+		limitBottom			= args[2];
 		limitTop			= args[3];
 
 		// Music stays muted until hide() restores the current screen's volume.
@@ -144,7 +144,7 @@ public  class Window_WinBigWin : WindowBase
 		
 		// 3 s plus up to 2 s by where the multiplier falls between the limits, e.g. 15 in 10..20
 		// gives 4 s. It is not clamped, and equal limits give a non-finite duration.
-		float duration		= 3f + ((totalBetMul - limitBattom) / (limitTop - limitBattom))*2;
+		float duration		= 3f + ((totalBetMul - limitBottom) / (limitTop - limitBottom))*2;
 		TweenValue tv		= TweenValue.BeginUILabel(moneyLabel, moneyLabel.transform, duration, 0, winAmount, "{0:0}");
 		tv.callWhenFinished	= "OnEndTweenMoney";
 		
@@ -197,7 +197,7 @@ public  class Window_WinBigWin : WindowBase
 	{
 		base.hide();
 
-		SoundManager.SetBgMusicVolume(ScreenManager.get_current_screen().GetBackGroungVolume());
+		SoundManager.SetBgMusicVolume(ScreenManager.get_current_screen().GetBackgroundVolume());
 	}
 
 	private void OnEndTweenMoney()

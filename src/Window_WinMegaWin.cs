@@ -17,7 +17,7 @@ public  class Window_WinMegaWin : WindowBase
 	
 	private float				winAmount;
 	private float				totalBetMul;
-	private float				limitBattom;
+	private float				limitBottom;
 	private float				limitTop;
 	
 	public GameObject[]			winObjs;
@@ -79,7 +79,7 @@ public  class Window_WinMegaWin : WindowBase
 		float[] args		= (float[]) init_params;
 		winAmount			= args[0];
 		totalBetMul			= args[1];
-		limitBattom			= args[2];
+		limitBottom			= args[2];
 		limitTop			= args[3];
 
 		// Music stays muted until hide() restores the current screen's volume.
@@ -137,7 +137,7 @@ public  class Window_WinMegaWin : WindowBase
 		
 		// 5 s plus the multiplier's position between the limits, capped at 1, e.g. 0.4 gives 5.4 s
 		// and anything above the top gives 6 s. It has no lower cap.
-		float duration = 5.0f + ((((totalBetMul - limitBattom) / (limitTop - limitBattom))>1)?1: (((totalBetMul - limitBattom) / (limitTop - limitBattom))*1));
+		float duration = 5.0f + ((((totalBetMul - limitBottom) / (limitTop - limitBottom))>1)?1: (((totalBetMul - limitBottom) / (limitTop - limitBottom))*1));
 		TweenValue tv		= TweenValue.BeginUILabel(moneyLabel, moneyLabel.transform, duration, 0, winAmount, "{0:0}");
 		tv.callWhenFinished	= "OnEndTweenMoney";
 		
@@ -190,7 +190,7 @@ public  class Window_WinMegaWin : WindowBase
 	{
 		base.hide();
 
-		SoundManager.SetBgMusicVolume(ScreenManager.get_current_screen().GetBackGroungVolume());
+		SoundManager.SetBgMusicVolume(ScreenManager.get_current_screen().GetBackgroundVolume());
 	}
 
 	private void OnEndTweenMoney()
