@@ -115,7 +115,7 @@ public class Window_BonusSkulls : WindowBase {
             if (i == System.Enum.GetValues(typeof(EBonus)).Length) 
                 i=0;
             bonusShow = (EBonus)(i % System.Enum.GetValues(typeof(EBonus)).Length);
-            toGray(bonusWidgets[(int) bonusShow == 0? 7:((int) bonusShow - 1)]);
+            toGray(bonusWidgets[(int) bonusShow == 0? (int) EBonus.X7:((int) bonusShow - 1)]);
             toWhite(bonusWidgets[(int) bonusShow]);
 
             if (canStop && bonus == bonusShow) {
